@@ -1,0 +1,6 @@
+/// <summary>
+/// Configuration a scene is opened with, handed on by GeneralEventSystem.
+/// </summary>
+public interface ISceneDTO
+{
+}
