@@ -126,6 +126,7 @@ namespace UnityEngine
                     Tell(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = contact });
                     Stop(a.rigidbody2D);
                     Stop(b.rigidbody2D);
+                    touching.Remove(pair);
                 }
             }
         }
