@@ -44,7 +44,7 @@ public class Game
         {
             case "scene":
                 int level = words.Length > 2 ? int.Parse(words[2]) : PlayerPrefs.GetInt("CurrentSurvivalLevel", 0);
-                Scenes.CheatsLevel = words.Length > 2 ? level : (int?)null;
+                if (words[1] == "Map" && words.Length > 2) Scenes.CheatsLevel = level;
                 if (words[1] == "SurvivalLevelMode") GeneralEventSystem.Instance.LoadLevel(words[1], Scenes.Level(level));
                 else Application.LoadLevel(words[1]);
                 Frames(3);

@@ -18,6 +18,7 @@ public class Button : MonoBehaviour
 
 public static class Scenes
 {
+    // The level the next Map places its Cheats object with, if any.
     public static int? CheatsLevel;
     static string serverUrl;
 
@@ -172,6 +173,7 @@ public static class Scenes
         Systems();
         Sprite("Map", null, "map");
         if (CheatsLevel != null) Obj("Cheats", null).AddComponent<Cheats>().LevelNumber = CheatsLevel.Value;
+        CheatsLevel = null;
     }
 
     // The effects and pick-ups the game makes with Instantiate.

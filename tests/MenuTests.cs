@@ -31,6 +31,12 @@ public class MenuTests : Play
         Run("login Ann");
         Assert.False(Shown("Facebook"));
         Assert.NotNull(Server.Coins(FB.UserId));
+
+        Start("Survival", 0);
+        WaitForGameOver();
+        Assert.True(Shown("LoginMessage"));
+        Run("login Bob");
+        Assert.False(Shown("LoginMessage"));
     }
 
     [Fact]
