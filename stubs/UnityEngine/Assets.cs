@@ -81,7 +81,7 @@ namespace UnityEngine
     /// </summary>
     public static class Social
     {
-        static readonly SortedDictionary<string, long> scores = new SortedDictionary<string, long>();
+        internal static readonly SortedDictionary<string, long> scores = new SortedDictionary<string, long>();
         public static readonly LocalUser localUser = new LocalUser();
 
         public static void ReportScore(long score, string board, Action<bool> callback)

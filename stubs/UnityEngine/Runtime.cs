@@ -354,6 +354,7 @@ namespace UnityEngine
             Runtime.levelToLoad = null;
             PlayerPrefs.DeleteAll();
             Social.localUser.authenticated = false;
+            Social.scores.Clear();
             ClearTouches();
         }
     }
