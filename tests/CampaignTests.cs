@@ -6,19 +6,21 @@ public class CampaignTests : Play
     [Fact]
     public void WinningALevelUnlocksTheNextWithItsWeapon()
     {
-        Run("scene Map 0", "scene SurvivalLevelMode 0");
-        Assert.Equal("50", Text("Objective"));
-        Assert.Equal("level1", Get<SpriteRenderer>("LevelFont").sprite.name);
+        Run("scene Map 1", "scene SurvivalLevelMode");
+        Assert.Equal("75", Text("Objective"));
+        Assert.Equal("level2", Get<SpriteRenderer>("LevelFont").sprite.name);
         Run("click EquipFist", "click Next", "click Next");
-        while (!Shown("Won")) TapATerrorist();
-        Assert.Equal(1, PlayerPrefs.GetInt("CurrentSurvivalLevel"));
+        for (int i = 0; i < 8; i++) TapATerrorist();
+        Run("wait 0.1");
+        Assert.True(Shown("Won"));
+        Assert.Equal(2, PlayerPrefs.GetInt("CurrentSurvivalLevel"));
         Assert.Equal("NORMAL", PlayerPrefs.GetString("WeaponCampaign"));
         Assert.Equal("BULLET", PlayerPrefs.GetString("AmmoCampaign"));
 
         Run("click Map");
         Assert.Equal("Map", Application.loadedLevelName);
         Run("scene SurvivalLevelMode");
-        Assert.Equal("75", Text("Objective"));
+        Assert.Equal("100", Text("Objective"));
         Assert.True(Shown("FistWhite"));
         Assert.False(Shown("Gun"));
         Assert.True(Shown("EquipFist"));
@@ -51,5 +53,22 @@ public class BossTests : Play
         Assert.False(Shown("GameOver"));
         Assert.Equal("3", Text("LivesCount"));
         Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
+    }
+
+    [Fact]
+    public void BulletsOnTheHeadAndArmsReportTheirHits()
+    {
+        Run("scene SurvivalBoss", "wait 1.5", "click Next", "click Next");
+        var hits = new System.Collections.Generic.SortedSet<string>();
+        GameEvents.OnHitHead += (position, damage) => hits.Add("head " + damage);
+        GameEvents.OnHitLeftArm += () => hits.Add("left");
+        GameEvents.OnHitRightArm += () => hits.Add("right");
+        TapOn(Get<Head>("Head"));
+        TapOn(Get<LeftArm>("LeftArm"));
+        TapOn(Get<RightArm>("RightArm"));
+        Run("wait 1");
+        GameEvents.OnHitHead = null;
+        GameEvents.OnHitLeftArm = GameEvents.OnHitRightArm = null;
+        Assert.Equal(new[] { "head 1", "left", "right" }, hits);
     }
 }

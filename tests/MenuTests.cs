@@ -56,13 +56,17 @@ public class MenuTests : Play
     [Fact]
     public void FriendsLeaderboardShowsThePostedFacebookScores()
     {
-        Run("login Ann");
-        Start("Survival", 0, "click EquipFist");
-        TapATerrorist();
-        WaitForGameOver();
-        Run("scene Menu");
-        LeaderboardElement row = Game.Find("FriendsRows").GetComponentsInChildren<LeaderboardElement>().Single();
-        Assert.Equal(new[] { "Ann", "10", "1" }, new[] { row.Name, row.Score, row.rank.text });
+        foreach (string player in new[] { "Ann", "Bob" })
+        {
+            Run("login " + player);
+            Start("Survival", 0, "click EquipFist");
+            TapATerrorist();
+            if (player == "Bob") TapATerrorist();
+            WaitForGameOver();
+            Run("scene Menu");
+        }
+        var rows = Game.Find("FriendsRows").GetComponentsInChildren<LeaderboardElement>().Select(r => r.Name + " " + r.Score + " " + r.rank.text);
+        Assert.Equal(new[] { "Bob 20 1", "Ann 10 2" }, rows);
     }
 
     [Fact]

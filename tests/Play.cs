@@ -67,7 +67,7 @@ public class Play : IDisposable
     // Waits until a terrorist walks in, then taps it.
     protected void TapATerrorist()
     {
-        while (All<TerroristBehavior>().Count == 0) Run("wait 0.5");
+        for (int i = 0; i < 20 && All<TerroristBehavior>().Count == 0; i++) Run("wait 0.5");
         TapOn(All<TerroristBehavior>()[0]);
     }
 

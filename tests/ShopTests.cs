@@ -51,6 +51,12 @@ public class ShopTests : Play
         Assert.Equal(20, Get<CoinSpawner>("Systems").minCoins);
         PowerUps powerUps = Get<PowerUps>("Systems");
         Assert.Equal(new object[] { 2, 1 }, new[] { powerUps.ht["Points"], powerUps.ht["Airstrike"] });
+
+        // They last one run.
+        GameEvents.Instance.GameOver();
+        Assert.Equal(new object[] { 1, 0 }, new[] { powerUps.ht["Points"], powerUps.ht["Airstrike"] });
+        Run("wait 1.5", "click Restart", "click Next");
+        Assert.Equal("150", Text("PointsPrice"));
     }
 
     [Fact]

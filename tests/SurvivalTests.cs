@@ -40,11 +40,13 @@ public class SurvivalTests : Play
         TapATerrorist();
         Assert.Equal("20", Text("CurrentScore"));
         Assert.True(All<Coin>().Count + PlayerPrefs.GetInt("Coins") >= 2);
+        Assert.True(Shown("TerroristDied(Clone)"));
         TerroristBehavior walker = null;
         while ((walker = All<TerroristBehavior>().FirstOrDefault()) == null) Run("wait 0.1");
         float y = walker.transform.position.y;
         Run("wait 1");
         Assert.True(walker.transform.position.y < y);
+        Assert.False(Shown("TerroristDied(Clone)"));
         while (walker.transform.position.y > -1f) Run("wait 0.1");
         Run("wait 0.1");
         Assert.True(Bar < 1f);
