@@ -43,6 +43,11 @@ public class Game
         switch (words[0])
         {
             case "scene":
+                if (!Scenes.Names.Contains(words[1]))
+                {
+                    Console.WriteLine("scenes: " + string.Join(", ", Scenes.Names));
+                    break;
+                }
                 int level = words.Length > 2 ? int.Parse(words[2]) : PlayerPrefs.GetInt("CurrentSurvivalLevel", 0);
                 if (words[1] == "Map" && words.Length > 2) Scenes.CheatsLevel = level;
                 if (words[1] == "SurvivalLevelMode") GeneralEventSystem.Instance.LoadLevel(words[1], Scenes.Level(level));

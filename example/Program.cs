@@ -13,5 +13,10 @@ using (GameServer server = new GameServer(scores))
 {
     Game game = new Game(server.Url, seed);
     string line;
-    while ((line = Console.ReadLine()) != null) game.Run(line);
+    while ((line = Console.ReadLine()) != null)
+    {
+        try { game.Run(line); }
+        catch (FormatException) { Console.WriteLine("not a number in: " + line); }
+        catch (IndexOutOfRangeException) { Console.WriteLine("missing a word in: " + line); }
+    }
 }

@@ -20,6 +20,7 @@ public static class Scenes
 {
     // The level the next Map places its Cheats object with, if any.
     public static int? CheatsLevel;
+    public static readonly string[] Names = { "Menu", "Map", "Survival", "SurvivalLevelMode", "SurvivalBoss" };
     static string serverUrl;
 
     public static void Register(string url)
@@ -27,9 +28,7 @@ public static class Scenes
         serverUrl = url;
         EngineHost.AddScene("Menu", Menu);
         EngineHost.AddScene("Map", Map);
-        EngineHost.AddScene("Survival", () => GameScene("Survival"));
-        EngineHost.AddScene("SurvivalLevelMode", () => GameScene("SurvivalLevelMode"));
-        EngineHost.AddScene("SurvivalBoss", () => GameScene("SurvivalBoss"));
+        foreach (string name in Names.Skip(2)) EngineHost.AddScene(name, () => GameScene(name));
     }
 
     // The campaign's level table: what the map's level buttons open.
@@ -314,12 +313,6 @@ public static class Scenes
         GameObject ui = Obj("UI", null, 100f, 0f);
         UIController uiController = ui.AddComponent<UIController>();
         GameObject hud = Hidden("HUD", ui);
-        Button("Pause", hud, () => controller.SendMessage("Pause"));
-        Button("Airstrike", hud, () => controller.SendMessage("Airstrike"));
-        GameObject tiltButton = Button("Tilt", hud, () => controller.SendMessage("TiltGun"));
-        TiltSystem tiltSystem = Obj("TiltSystem", ui).AddComponent<TiltSystem>();
-        tiltSystem.button = tiltButton;
-        tiltSystem.label = Label("TiltCount", tiltSystem.gameObject, "0");
         LifeSystem lifeSystem = Obj("Lives", ui).AddComponent<LifeSystem>();
         lifeSystem.LifeText = Label("LifeText", lifeSystem.gameObject, "Lives");
         lifeSystem.labelLives = Label("LivesCount", lifeSystem.gameObject, "3");
@@ -328,25 +321,42 @@ public static class Scenes
         points.highScore = Label("HighScore", points.gameObject, "0");
         points.currentScore = Label("CurrentScore", points.gameObject, "0");
         points.HighscoreCongratulations = Hidden("NewHighScore", points.gameObject);
-        UILabel levelLabel = Label("Level", ui, "");
-        TweenAlpha levelTween = levelLabel.gameObject.AddComponent<TweenAlpha>();
-        levelTween.from = 1f;
-        levelTween.to = 0f;
-        levelTween.duration = 2f;
-        levelTween.enabled = false;
-        UILabel levelNumber = Label("LevelNumber", ui, "1");
-        GameObject airstrikeSystem = Obj("AirstrikeSystem", null);
-        airstrikeSystem.AddComponent<AirstrikeSystem>().duration = 3f;
-
-        GameObject paused = Hidden("Paused", ui);
         GameObject shop = Obj("Shop", ui);
         GameObject gameOver = Hidden("GameOver", ui);
-        Button("Resume", paused, () => controller.SendMessage("Resume"));
-        foreach (GameObject panel in new[] { paused, gameOver })
+
+        // What the survival controllers steer: pause, airstrike, tilt and the level labels.
+        TiltSystem tiltSystem = null;
+        UILabel levelLabel = null, levelNumber = null;
+        AirstrikeSystem airstrikeSystem = null;
+        GameObject paused = null;
+        if (!boss)
         {
-            GameObject p = panel;
-            Button("Restart", p, () => { controller.SendMessage("Restart"); ui.SendMessage("Restarting"); p.SetActive(false); });
-            Button(survival ? "Menu" : "Map", p, () => controller.SendMessage(survival ? "LoadMenu" : "LoadMap"));
+            Button("Pause", hud, () => controller.SendMessage("Pause"));
+            Button("Airstrike", hud, () => controller.SendMessage("Airstrike"));
+            tiltSystem = Obj("TiltSystem", ui).AddComponent<TiltSystem>();
+            tiltSystem.button = Button("Tilt", hud, () => controller.SendMessage("TiltGun"));
+            tiltSystem.label = Label("TiltCount", tiltSystem.gameObject, "0");
+            levelLabel = Label("Level", ui, "");
+            TweenAlpha levelTween = levelLabel.gameObject.AddComponent<TweenAlpha>();
+            levelTween.from = 1f;
+            levelTween.to = 0f;
+            levelTween.duration = 2f;
+            levelTween.enabled = false;
+            levelNumber = Label("LevelNumber", ui, "1");
+            airstrikeSystem = Obj("AirstrikeSystem", null).AddComponent<AirstrikeSystem>();
+            airstrikeSystem.duration = 3f;
+            paused = Hidden("Paused", ui);
+            Button("Resume", paused, () => controller.SendMessage("Resume"));
+            foreach (GameObject panel in new[] { paused, gameOver })
+            {
+                GameObject p = panel;
+                Button("Restart", p, () => { controller.SendMessage("Restart"); ui.SendMessage("Restarting"); p.SetActive(false); });
+                Button(survival ? "Menu" : "Map", p, () => controller.SendMessage(survival ? "LoadMenu" : "LoadMap"));
+            }
+        }
+        else
+        {
+            Button("Map", gameOver, () => points.gameObject.SendMessage("LoadMap"));
         }
 
         // The shop: weapons, then ammo (only for WEAPON4), then power-ups.
@@ -456,7 +466,7 @@ public static class Scenes
             sc.LevelLabel = levelLabel;
             sc.OtherLevelLabel = levelNumber;
             sc.shop = shop;
-            sc.airstrikeSystem = airstrikeSystem.GetComponent<AirstrikeSystem>();
+            sc.airstrikeSystem = airstrikeSystem;
             sc.pausePanel = paused;
             sc.pointSystem = points;
             sc.lifeSystem = lifeSystem;
@@ -471,7 +481,7 @@ public static class Scenes
             lc.LevelLabel = levelLabel;
             lc.LevelNumber = levelNumber;
             lc.shop = shop;
-            lc.airstrikeSystem = airstrikeSystem.GetComponent<AirstrikeSystem>();
+            lc.airstrikeSystem = airstrikeSystem;
             lc.pausePanel = paused;
             lc.pointSystem = points;
             lc.lifeSystem = lifeSystem;

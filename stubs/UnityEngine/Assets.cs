@@ -120,6 +120,7 @@ namespace UnityEngine
             try
             {
                 HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
+                request.Headers.ConnectionClose = true;
                 if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
                 HttpResponseMessage response = client.Send(request);
                 text = new StreamReader(response.Content.ReadAsStream()).ReadToEnd();
