@@ -77,7 +77,9 @@ public class Game
                 break;
             case "login":
                 FB.DialogAnswer = words[1];
-                Singleton<FacebookUtil>.Instance.gameObject.SendMessage("Login");
+                GameObject button = Find("Login") ?? Find("Facebook");
+                if (button != null) button.SendMessage("OnClick");
+                else Singleton<FacebookUtil>.Instance.gameObject.SendMessage("Login");
                 Frames(2);
                 break;
             case "show":
