@@ -37,16 +37,11 @@ public static class FB
         callback(new FBResult("{\"id\":\"" + UserId + "\"}", null));
     }
 
-    public static void Logout()
+    // For the host: nobody signed in and an empty graph.
+    public static void Clear()
     {
         IsLoggedIn = false;
         UserId = null;
-    }
-
-    // For the host: an empty graph.
-    public static void Clear()
-    {
-        Logout();
         users.Clear();
         scores.Clear();
         achievements.Clear();

@@ -35,11 +35,8 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj)
-        {
-            Component c = obj as Component;
-            Runtime.toDestroy.Add(c != null ? c.gameObject : (GameObject)obj);
-        }
+        // At the end of the frame.
+        public static void Destroy(Object obj) { Runtime.toDestroy.Add((GameObject)obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
