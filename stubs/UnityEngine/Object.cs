@@ -134,10 +134,7 @@ namespace UnityEngine
         public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToArray()) Runtime.Send(c, methodName);
-        }
+        public void SendMessage(string methodName) { Runtime.SendAll(this, methodName); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

@@ -113,8 +113,8 @@ namespace UnityEngine
                 if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
                 if (a.isTrigger || b.isTrigger)
                 {
-                    Tell(a, "OnTriggerEnter2D", b);
-                    Tell(b, "OnTriggerEnter2D", a);
+                    Runtime.SendAll(a.gameObject, "OnTriggerEnter2D", b);
+                    Runtime.SendAll(b.gameObject, "OnTriggerEnter2D", a);
                 }
                 else if (a.rigidbody2D != null || b.rigidbody2D != null)
                 {
@@ -122,18 +122,13 @@ namespace UnityEngine
                     Box(a, out aMin, out aMax);
                     Box(b, out bMin, out bMax);
                     ContactPoint2D[] contact = { new ContactPoint2D { point = new Vector2((Math.Max(aMin[0], bMin[0]) + Math.Min(aMax[0], bMax[0])) / 2f, (Math.Max(aMin[1], bMin[1]) + Math.Min(aMax[1], bMax[1])) / 2f) } };
-                    Tell(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, contacts = contact });
-                    Tell(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = contact });
+                    Runtime.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, contacts = contact });
+                    Runtime.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = contact });
                     Stop(a.rigidbody2D);
                     Stop(b.rigidbody2D);
                     touching.Remove(pair);
                 }
             }
-        }
-
-        static void Tell(Collider2D c, string message, object argument)
-        {
-            foreach (Component component in c.gameObject.components.ToArray()) Runtime.Send(component, message, argument);
         }
 
         static void Stop(Rigidbody2D body)

@@ -66,6 +66,12 @@ namespace UnityEngine
             return true;
         }
 
+        // Sends the message to every component of the object; true when one of them takes it.
+        internal static bool SendAll(GameObject go, string name, params object[] args)
+        {
+            return go.components.ToArray().Count(c => Send(c, name, args)) > 0;
+        }
+
         static void Log(Exception e)
         {
             Console.WriteLine(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim());
@@ -341,7 +347,7 @@ namespace UnityEngine
         public static void Seed(int seed) { Random.generator = new System.Random(seed); }
         public static List<GameObject> Objects { get { return Runtime.objects.FindAll(go => !go.destroyed && !go.IsPrefab); } }
         public static IDictionary<string, object> Prefs { get { return PlayerPrefs.prefs; } }
-        public static bool Message(GameObject go, string method) { return go.components.ToArray().Count(c => Runtime.Send(c, method)) > 0; }
+        public static bool Message(GameObject go, string method) { return Runtime.SendAll(go, method); }
 
         // Everything goes, kept objects too, with the saved preferences and the signed-in local player.
         public static void Reset()
