@@ -95,13 +95,12 @@ namespace UnityEngine
             colliders.Sort((a, b) => a.id.CompareTo(b.id));
             HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
             List<Tuple<Collider2D, Collider2D>> begun = new List<Tuple<Collider2D, Collider2D>>();
+            float[][] min = new float[colliders.Count][], max = new float[colliders.Count][];
+            for (int i = 0; i < colliders.Count; i++) Box(colliders[i], out min[i], out max[i]);
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    float[] aMin, aMax, bMin, bMax;
-                    Box(colliders[i], out aMin, out aMax);
-                    Box(colliders[j], out bMin, out bMax);
-                    if (aMin[0] >= bMax[0] || bMin[0] >= aMax[0] || aMin[1] >= bMax[1] || bMin[1] >= aMax[1]) continue;
+                    if (min[i][0] >= max[j][0] || min[j][0] >= max[i][0] || min[i][1] >= max[j][1] || min[j][1] >= max[i][1]) continue;
                     Tuple<Collider2D, Collider2D> pair = Tuple.Create(colliders[i], colliders[j]);
                     now.Add(pair);
                     if (!touching.Contains(pair)) begun.Add(pair);
