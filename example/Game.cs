@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Bigfoot;
 using UnityEngine;
 
 public class Game
@@ -55,10 +54,7 @@ public class Game
                 Frames(3);
                 break;
             case "click":
-                if (target == null) Console.WriteLine(words[1] + " is not on screen");
-                else if (target.collider != null && !target.collider.enabled) Console.WriteLine(words[1] + " does not take clicks now");
-                else target.SendMessage("OnClick");
-                Frames(2);
+                Click(words[1]);
                 break;
             case "send":
                 if (target == null || !EngineHost.Message(target, words[2])) Console.WriteLine("no " + words[2] + " on " + words[1]);
@@ -77,10 +73,7 @@ public class Game
                 break;
             case "login":
                 FB.DialogAnswer = words[1];
-                GameObject button = Find("Login") ?? Find("Facebook");
-                if (button != null) button.SendMessage("OnClick");
-                else Singleton<FacebookUtil>.Instance.gameObject.SendMessage("Login");
-                Frames(2);
+                Click(Find("Login") == null && Find("Facebook") != null ? "Facebook" : "Login");
                 break;
             case "show":
                 Console.WriteLine("[" + Application.loadedLevelName + "]");
@@ -95,6 +88,16 @@ public class Game
         }
     }
 
+    // Taps that interface object, as a finger would: only on screen and with its collider on.
+    static void Click(string name)
+    {
+        GameObject target = Find(name);
+        if (target == null) Console.WriteLine(name + " is not on screen");
+        else if (target.collider != null && !target.collider.enabled) Console.WriteLine(name + " does not take clicks now");
+        else target.SendMessage("OnClick");
+        Frames(2);
+    }
+
     static void Show(GameObject go, int depth)
     {
         string line = new string(' ', depth * 2) + go.name;
@@ -106,11 +109,12 @@ public class Game
         if (renderer != null && renderer.sprite != null) line += " sprite " + renderer.sprite.name;
         UIWidget widget = go.GetComponent<UIWidget>();
         if (widget != null && widget.alpha != 1f) line += " alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture);
+        if (widget != null && (widget.width != 100 || widget.height != 100)) line += " size " + widget.width + " by " + widget.height;
         UIProgressBar bar = go.GetComponent<UIProgressBar>();
         if (bar != null) line += " value " + bar.value.ToString("0.##", CultureInfo.InvariantCulture);
         LeaderboardElement row = go.GetComponent<LeaderboardElement>();
         if (row != null) line += " " + row.Name + " " + row.Score;
-        if (go.collider2D != null) line += " at " + go.transform.position;
+        if (go.collider2D != null || go.GetComponent<SurvivalShoot>() != null) line += " at " + go.transform.position;
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)
             if (go.transform.GetChild(i).gameObject.activeSelf) Show(go.transform.GetChild(i).gameObject, depth + 1);

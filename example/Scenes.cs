@@ -295,8 +295,7 @@ public static class Scenes
             weapon.weapon = look;
             weapon.damage = damages[i];
             weapon.sound = new AudioClip(i == 0 ? "punch" : "shot");
-            // The tilt machine gun shares TommyGun's id: every id is a weapon the shop can equip.
-            weapon.id = (InventoryController.WeaponsEnum)(i < 5 ? i : 1);
+            weapon.id = (InventoryController.WeaponsEnum)i;
             SurvivalGun gun = weapon as SurvivalGun;
             if (gun == null) continue;
             gun.pool = pool;

@@ -12,7 +12,9 @@ public class InventoryController : Singleton<InventoryController> {
         WEAPON2,
         WEAPON3,
         WEAPON4,
-        WEAPON5
+        WEAPON5,
+        // The tilt machine gun: no shop equips it.
+        WEAPON6
     }
 
     public int Coins {

@@ -36,6 +36,8 @@ public class MenuTests : Play
         WaitForGameOver();
         Assert.True(Shown("LoginMessage"));
         Run("login Bob");
+        Assert.Contains("Login does not take clicks now", Log);
+        Run("wait 1.5", "login Bob");
         Assert.False(Shown("LoginMessage"));
     }
 
@@ -56,15 +58,16 @@ public class MenuTests : Play
     [Fact]
     public void FriendsLeaderboardShowsThePostedFacebookScores()
     {
-        foreach (string player in new[] { "Ann", "Bob" })
-        {
-            Run("login " + player);
-            Start("Survival", 0, "click EquipFist");
-            TapATerrorist();
-            if (player == "Bob") TapATerrorist();
-            WaitForGameOver();
-            Run("scene Menu");
-        }
+        // Ann signs in from the Menu's panel, Bob from the game-over panel before his run.
+        Run("login Ann");
+        Start("Survival", 0, "click EquipFist");
+        TapATerrorist();
+        WaitForGameOver();
+        Run("wait 1.5", "login Bob", "click Restart", "click EquipFist", "click Next", "click Next");
+        TapATerrorist();
+        TapATerrorist();
+        WaitForGameOver();
+        Run("scene Menu");
         var rows = Game.Find("FriendsRows").GetComponentsInChildren<LeaderboardElement>().Select(r => r.Name + " " + r.Score + " " + r.rank.text);
         Assert.Equal(new[] { "Bob 20 1", "Ann 10 2" }, rows);
     }

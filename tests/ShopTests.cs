@@ -11,6 +11,7 @@ public class ShopTests : Play
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
         Assert.True(Shown("TommyGun"));
         Assert.False(Shown("Gun"));
+        Assert.False(Shown("MachineGun"));
         Assert.Equal("LOADED", Text("TommyGunState"));
 
         // The shotgun costs 300: the 200 paid for the tommy gun it replaces come back.
@@ -26,6 +27,10 @@ public class ShopTests : Play
         Assert.True(Shown("Gun"));
         Assert.False(Shown("Shotgun"));
         Assert.Equal(300, PlayerPrefs.GetInt("Coins"));
+
+        // The tommy gun fires one bullet a tap.
+        Run("click BuyTommyGun", "click Next", "click Next", "tap 1 1");
+        Assert.Single(All<BulletMovement>());
     }
 
     [Fact]

@@ -49,11 +49,12 @@ namespace UnityEngine
         }
 
         // Calls a message on a behaviour whatever its access; one that returns IEnumerator runs as a coroutine.
+        // A method that takes more arguments than the message carries does not take it.
         internal static bool Send(Component c, string name, params object[] args)
         {
             MonoBehaviour b = c as MonoBehaviour;
             MethodInfo m = b == null ? null : Method(c.GetType(), name);
-            if (m == null) return false;
+            if (m == null || m.GetParameters().Length > args.Length) return false;
             try
             {
                 IEnumerator routine = m.Invoke(c, m.GetParameters().Length == 0 ? null : args) as IEnumerator;
