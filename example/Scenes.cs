@@ -331,7 +331,6 @@ public static class Scenes
         if (!boss)
         {
             Button("Pause", hud, () => controller.SendMessage("Pause"));
-            Button("Airstrike", hud, () => controller.SendMessage("Airstrike"));
             tiltSystem = Obj("TiltSystem", ui).AddComponent<TiltSystem>();
             tiltSystem.button = Button("Tilt", hud, () => controller.SendMessage("TiltGun"));
             tiltSystem.label = Label("TiltCount", tiltSystem.gameObject, "0");
@@ -344,6 +343,7 @@ public static class Scenes
             levelNumber = Label("LevelNumber", ui, "1");
             airstrikeSystem = Obj("AirstrikeSystem", null).AddComponent<AirstrikeSystem>();
             airstrikeSystem.duration = 3f;
+            airstrikeSystem.button = Button("Airstrike", hud, () => controller.SendMessage("Airstrike"));
             paused = Hidden("Paused", ui);
             Button("Resume", paused, () => controller.SendMessage("Resume"));
             foreach (GameObject panel in new[] { paused, gameOver })

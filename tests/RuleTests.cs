@@ -150,15 +150,22 @@ public class RuleTests : Play
     [Fact]
     public void KilledTerroristsDropPowerUpsByTheirChances()
     {
-        Start("Survival", 0, "click EquipFist");
+        Start("Survival", 100, "click Next", "click BuyAirstrike", "click Back", "click EquipFist");
         foreach (TerroristBehavior t in EngineHost.Objects.Select(go => go.GetComponent<TerroristBehavior>()).Where(t => t != null))
-            t.lifeProbability = t.tiltProbability = 1f;
+            t.lifeProbability = t.tiltProbability = t.airstrikeProbability = 1f;
         TapATerrorist();
         Assert.Equal("4", Text("LivesCount"));
         Assert.Equal("1", Text("TiltCount"));
         Assert.True(Shown("Life(Clone)"));
         Run("wait 3.1");
         Assert.False(Shown("Life(Clone)"));
+
+        // The airstrike picked up adds to the one bought; a restart leaves none.
+        Collider airstrike = Get<Collider>("Airstrike");
+        Run("click Airstrike");
+        Assert.True(airstrike.enabled);
+        Run("click Pause", "click Restart");
+        Assert.False(airstrike.enabled);
     }
 }
 

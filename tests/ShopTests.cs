@@ -58,7 +58,10 @@ public class ShopTests : Play
         Assert.Equal(new object[] { 2, 1 }, new[] { powerUps.ht["Points"], powerUps.ht["Airstrike"] });
 
         // They last one run.
+        Collider airstrike = Get<Collider>("Airstrike");
+        Assert.True(airstrike.enabled);
         GameEvents.Instance.GameOver();
+        Assert.False(airstrike.enabled);
         Assert.Equal(new object[] { 1, 0 }, new[] { powerUps.ht["Points"], powerUps.ht["Airstrike"] });
         Run("wait 1.5", "click Restart", "click Next");
         Assert.Equal("150", Text("PointsPrice"));

@@ -12,7 +12,7 @@ public class SurvivalTests : Play
         var people = All<Collider2D>().Where(c => c.tag == "Player" || c.tag == "Civilian").Select(c => c.transform.position.x).ToList();
         Assert.NotEmpty(people);
         Assert.All(people, x => Assert.Equal(1, people.Count(other => Mathf.Abs(other - x) <= 1f)));
-        for (int i = 0; i < 4; i++) Run("click Airstrike", "wait 2");
+        Run("wait 8");
         Assert.Equal("2", Text("LevelNumber"));
         Assert.Equal("2", Text("Level"));
     }
@@ -58,8 +58,9 @@ public class SurvivalTests : Play
     [Fact]
     public void ShootingACivilianCostsLife()
     {
-        Start("Survival", 0);
-        while (All<CivilianBehavior>().Count == 0) Run("click Airstrike", "wait 1");
+        Run("scene Survival");
+        Get<SurvivalController>("SurvivalController").Levels[0].civilianProbability = 1f;
+        Run("click Next", "click Next", "wait 2.1");
         float bar = Bar;
         TapOn(All<CivilianBehavior>()[0]);
         Run("wait 0.5");
@@ -166,7 +167,7 @@ public class SurvivalTests : Play
     [Fact]
     public void AirstrikeClearsTheTerroristsOnceASecond()
     {
-        Start("Survival", 0);
+        Start("Survival", 100, "click Next", "click BuyAirstrike", "click Back");
         Run("wait 2.1", "click Airstrike");
         int killed = All<TerroristBehavior>().Count;
         Assert.True(killed > 0);
@@ -179,6 +180,10 @@ public class SurvivalTests : Play
         Assert.NotEqual((10 * killed).ToString(), Text("CurrentScore"));
         Run("wait 2");
         Assert.NotEmpty(All<TerroristBehavior>());
+
+        // The one held is spent.
+        Run("click Airstrike");
+        Assert.Contains("Airstrike does not take clicks now", Log);
     }
 
     [Fact]
