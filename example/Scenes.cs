@@ -358,7 +358,8 @@ public static class Scenes
             Button("Map", gameOver, () => points.gameObject.SendMessage("LoadMap"));
         }
 
-        // The shop: weapons, then ammo (only for WEAPON4), then power-ups.
+        // The shop: weapons, then ammo (only for WEAPON4), then power-ups (in the boss scene only those
+        // whose effect it has).
         GameObject weaponsPanel = Obj("Weapons", shop);
         GameObject ammoPanel = Hidden("Ammo", shop);
         GameObject powerUpsPanel = Hidden("PowerUps", shop);
@@ -394,6 +395,7 @@ public static class Scenes
         List<BuyWithCoinsPowerUp> powerUps = new List<BuyWithCoinsPowerUp>();
         foreach (PowerUps.KeyEnum key in Enum.GetValues(typeof(PowerUps.KeyEnum)))
         {
+            if (boss && key != global::PowerUps.KeyEnum.Lives && key != global::PowerUps.KeyEnum.Coins) continue;
             GameObject button = Button("Buy" + key, powerUpsPanel, null);
             button.AddComponent<UI2DSprite>();
             BuyWithCoinsPowerUp buy = button.AddComponent<BuyWithCoinsPowerUp>();

@@ -24,6 +24,11 @@ public class CampaignTests : Play
         Assert.True(Shown("FistWhite"));
         Assert.False(Shown("Gun"));
         Assert.True(Shown("EquipFist"));
+
+        // The boss scene starts with it too.
+        Run("scene SurvivalBoss");
+        Assert.True(Shown("FistWhite"));
+        Assert.Equal("LOADED", Text("FistState"));
     }
 }
 
@@ -32,11 +37,17 @@ public class BossTests : Play
     [Fact]
     public void StrikesDamageTheBossStepByStepAndBumpsSpawnCoins()
     {
-        Run("scene SurvivalBoss", "wait 1.5");
+        // The boss scene equips its own weapon, whatever another scene saved.
+        Run("scene Survival", "click EquipFist", "scene SurvivalBoss", "wait 1.5");
+        Assert.True(Shown("Gun"));
+        Assert.Equal(new[] { "LOADED", "SELECT" }, new[] { Text("GunState"), Text("FistState") });
         Assert.NotEmpty(All<Coin>());
         SpriteRenderer boss = Get<SpriteRenderer>("Boss");
         Assert.Equal("boss", boss.sprite.name);
-        Run("click EquipFist", "click Next", "click Next");
+        PlayerPrefs.SetInt("Coins", 500);
+        Run("click BuyBazooka", "click Next");
+        Assert.True(Shown("Ammo"));
+        Run("click Back", "click BuyFist", "click Next", "click Next");
         Assert.False(Shown("Shop"));
         string[] seen = new string[9];
         for (int i = 0; i < 9; i++)
