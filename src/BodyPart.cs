@@ -51,7 +51,7 @@ public class BodyPart : MonoBehaviour
 		
 		// Remaining hits are compared with the threshold, moving at most one step per hit. With
 		// Health 10 and threshold 7, sprite 1 appears on the fourth hit (health 6).
-		if(_currentHealth > 0 && (_currentHealth < MinLifePercentage[_currentThreshold]))
+		if(_currentHealth > 0 && _currentThreshold < MinLifePercentage.Length && (_currentHealth < MinLifePercentage[_currentThreshold]))
 		{
 			_currentThreshold 			  += 1;
 			_spriteRenderer.sprite 	 = BodyParts[_currentThreshold];

@@ -45,7 +45,7 @@ public class FriendsLeaderboardController : MonoBehaviour {
 
 	private void LoadScoresFriendsCallback( FBResult result )
 	{
-		if(result != null)
+		if(result != null && result.Error == null)
 		{
 			List<object> scoresHash = DeserializeScores(result.Text);
 

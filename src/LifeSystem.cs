@@ -76,6 +76,7 @@ public class LifeSystem : MonoBehaviour {
 		lives = 3;
 		currentLives = lives;
 		labelLives.text = currentLives.ToString();
+		LifeText.text = "Lives";
 		bar.value = 1f;
 	}
 
@@ -83,6 +84,7 @@ public class LifeSystem : MonoBehaviour {
 		if (key == "Lives") {
 			currentLives += value;
 			labelLives.text = currentLives.ToString();
+			LifeText.text = "Lives";
 		}
 	}
 
@@ -98,6 +100,7 @@ public class LifeSystem : MonoBehaviour {
 		lives = 3;
 		currentLives = lives;
 		labelLives.text = currentLives.ToString();
+		LifeText.text = "Lives";
 		bar.value = 1f;
 
 	}

@@ -25,6 +25,8 @@ public class SurvivalController : MonoBehaviour
     public PointsSystem pointSystem;
     public LifeSystem lifeSystem;
     GameObject goWeapon;
+    // The tilt gun's timer, kept so Resume can go on with it where Pause stopped it.
+    IEnumerator machineGunTimer;
 
     public GameObject tiltMachineGun;
     public float timeMachineGunActive;
@@ -56,12 +58,16 @@ public class SurvivalController : MonoBehaviour
 
     void GameOver()
     {
+        goWeapon.SetActive(true);
         tiltMachineGun.SetActive(false);
         isGameRunning = false;
 
-        // Puts back the untouched level copies made in StartGame, since Pause shortens Duration in
-        // place.
-        Levels = startingLevels;
+        // Puts back each Duration from the untouched level copies made in StartGame, since Pause
+        // shortens Duration in place.
+        for (int i = 0; i < Levels.Length; i++)
+        {
+            Levels[i].Duration = startingLevels[i].Duration;
+        }
         StopAllCoroutines();
 
         // Clears stored weapon ownership and falls back to WEAPON3 for the next run.
@@ -116,7 +122,8 @@ public class SurvivalController : MonoBehaviour
             // yet.
             goWeapon.SetActive(false);
             tiltMachineGun.SetActive(true);
-            StartCoroutine(DeactiveMachineGun());
+            machineGunTimer = DeactiveMachineGun();
+            StartCoroutine(machineGunTimer);
 
         }
     }
@@ -216,13 +223,10 @@ public class SurvivalController : MonoBehaviour
             }
             else
             {
-                // Past the last level, its Duration is restored each loop, because a pause during
-                // the endless phase shortens it.
-                Levels[Levels.Length - 1].Duration = startingLevels[Levels.Length - 1].Duration;
                 // Counter keeps rising so the label and achievements go on past the last
                 // configured level.
-                currentLevel++;
                 yield return StartCoroutine(RunLevel(Levels.Length - 1));
+                currentLevel++;
             }
 
             // One more than the finished level's index; after the first level currentLevel is 1
@@ -335,6 +339,8 @@ public class SurvivalController : MonoBehaviour
                 }
             }
         }
+        // A level played out gets back the Duration a pause took from it, as the last one repeats.
+        lvl.Duration = startingLevels[levelNumber].Duration;
     }
 
     /// <summary>
@@ -407,8 +413,8 @@ public class SurvivalController : MonoBehaviour
 
         }
 
-        // Stops spawning and the tilt and airstrike coroutines alike; a tilt gun active at pause
-        // stays on.
+        // Stops spawning and the tilt and airstrike coroutines alike; Resume goes on with the tilt
+        // gun's timer.
         StopAllCoroutines();
         pausePanel.SetActive(true);
         Bigfoot.Singleton<GameEvents>.Instance.GameStopped();
@@ -421,6 +427,10 @@ public class SurvivalController : MonoBehaviour
         // Restarts from currentLevel, which Pause left unchanged, so the shortened level runs
         // next.
         StartCoroutine(StartSpawning());
+        if (tiltMachineGun.activeSelf)
+        {
+            StartCoroutine(machineGunTimer);
+        }
         pausePanel.SetActive(false);
         Bigfoot.Singleton<GameEvents>.Instance.GameRunning();
     }

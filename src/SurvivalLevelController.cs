@@ -41,6 +41,8 @@ public class SurvivalLevelController : MonoBehaviour
 	private string currentWeapon;
 	private string currentAmmo;
 	private GameObject goWeapon;
+	// The tilt gun's timer, kept so Resume can go on with it where Pause stopped it.
+	private IEnumerator machineGunTimer;
 	public GameObject tiltMachineGun;
 	public float timeMachineGunActive;
 	public TiltSystem tiltSystem;
@@ -151,6 +153,7 @@ public class SurvivalLevelController : MonoBehaviour
 	void GameOver()
 	{
 		PlayerPrefs.SetString("LastLevelPlayed",dto.LevelNumber.ToString());
+		goWeapon.SetActive(true);
 		tiltMachineGun.SetActive(false);
 		
 		isGameRunning = false;
@@ -200,7 +203,8 @@ public class SurvivalLevelController : MonoBehaviour
 			goWeapon.SetActive(false);
 			tiltMachineGun.SetActive(true);
 			
-			StartCoroutine(DeactiveMachineGun());
+			machineGunTimer = DeactiveMachineGun();
+			StartCoroutine(machineGunTimer);
 		}
 	}
 	IEnumerator DeactiveMachineGun()
@@ -425,6 +429,8 @@ public class SurvivalLevelController : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 
 		StartCoroutine(StartSpawning());
+		if(tiltMachineGun.activeSelf)
+			StartCoroutine(machineGunTimer);
 		pausePanel.SetActive(false);
 		GameEvents.Instance.GameRunning();
 	}

@@ -57,6 +57,14 @@ public class BossTests : Play
         }
         Assert.Equal(new[] { "boss", "boss", "bossHurt", "bossHurt", "bossHurt", "bossBruised", "bossBruised", "bossBeaten", "boss" }, seen);
 
+        // Hits after the last threshold strike as well: the fist goes to each tap.
+        Get<BodyPart>("Boss").MinLifePercentage = new[] { 9 };
+        for (int i = 0; i < 3; i++) TapOn(boss);
+        Vector3 aside = boss.transform.position + new Vector3(0.5f, 0f, 0f);
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", aside.x, aside.y));
+        Assert.Equal(aside.x, Game.Find("FistWhite").transform.position.x);
+        Assert.Equal("bossHurt", boss.sprite.name);
+
         Run("wait 3");
         PlayerPrefs.SetInt("Coins", 50);
         for (int i = 0; i < 3; i++) GameEvents.Instance.LostLife(1f);

@@ -90,6 +90,20 @@ public class RuleTests : Play
         Assert.Equal("3", Text("LevelNumber"));
         Run("wait 0.2");
         Assert.Equal("4", Text("LevelNumber"));
+
+        // The same in the endless phase.
+        Run("wait 3", "click Pause", "wait 5", "click Resume", "wait 3.9");
+        Assert.Equal("4", Text("LevelNumber"));
+        Run("wait 0.2");
+        Assert.Equal("5", Text("LevelNumber"));
+
+        // After a continue, a pause shortens the level playing, not the copies a game over puts
+        // back (the HUD's Pause stays hidden after a continue, so its message is sent).
+        PlayerPrefs.SetInt("Coins", 50);
+        GameEvents.Instance.GameOver();
+        Run("wait 1.5", "click Continue", "wait 3", "send SurvivalController Pause", "send SurvivalController Resume");
+        GameEvents.Instance.GameOver();
+        Assert.Equal(6f, controller.Levels[1].Duration);
     }
 
     [Fact]

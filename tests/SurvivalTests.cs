@@ -186,18 +186,30 @@ public class SurvivalTests : Play
         Assert.Contains("Airstrike does not take clicks now", Log);
     }
 
-    [Fact]
-    public void TiltSwapsInTheMachineGunForItsTime()
+    [Theory]
+    [InlineData("Survival")]
+    [InlineData("SurvivalLevelMode")]
+    public void TiltSwapsInTheMachineGunForItsTime(string scene)
     {
-        Start("Survival", 100, "click Next", "click BuyTilt", "click Back");
+        Start(scene, 250, "click Next", "click BuyTilt", "click BuyTilt", "click Back");
         Run("click Tilt");
-        Assert.Equal("0", Text("TiltCount"));
-        Assert.False(Get<Collider>("Tilt").enabled);
+        Assert.Equal("1", Text("TiltCount"));
         Assert.True(Shown("MachineGun"));
         Assert.False(Shown("Gun"));
         Run("tap 0 0");
         Assert.Contains(All<BulletMovement>(), b => b.name == "MachinegunBullet");
-        Run("wait 5");
+        // A pause keeps the rest of its time.
+        Run("wait 2", "click Pause", "wait 5", "click Resume", "wait 2.5");
+        Assert.True(Shown("MachineGun"));
+        Run("wait 1");
+        Assert.True(Shown("Gun"));
+        Assert.False(Shown("MachineGun"));
+
+        // The last one, cut short by game over: the gun is back after a continue.
+        Run("click Tilt");
+        Assert.False(Get<Collider>("Tilt").enabled);
+        for (int i = 0; i < 3; i++) GameEvents.Instance.LostLife(1f);
+        Run("wait 1.5", "click Continue");
         Assert.True(Shown("Gun"));
         Assert.False(Shown("MachineGun"));
     }
