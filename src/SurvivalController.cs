@@ -77,8 +77,8 @@ public class SurvivalController : MonoBehaviour
         }
         PlayerPrefs.SetString(PlayerPrefsKeys.CURRENT_WEAPON.ToString(), InventoryController.WeaponsEnum.WEAPON3.ToString());
 
-        var objects = GameObject.FindGameObjectsWithTag("Player");
-        foreach (var go in objects)
+        var terrorists = GameObject.FindGameObjectsWithTag("Player");
+        foreach (var go in terrorists)
         {
             TerroristBehavior tb = go.GetComponent<TerroristBehavior>();
             if (tb != null)
@@ -88,8 +88,8 @@ public class SurvivalController : MonoBehaviour
             pool.PoolObject(go);
         }
 
-        var objects2 = GameObject.FindGameObjectsWithTag("Civilian");
-        foreach (var go in objects2)
+        var civilians = GameObject.FindGameObjectsWithTag("Civilian");
+        foreach (var go in civilians)
         {
             CivilianBehavior cb = go.GetComponent<CivilianBehavior>();
             if (cb != null)
@@ -139,13 +139,13 @@ public class SurvivalController : MonoBehaviour
     /// </summary>
     IEnumerator DeactiveMachineGun()
     {
-        float aux = 0f;
+        float elapsed = 0f;
 
-        while (aux < timeMachineGunActive)
+        while (elapsed < timeMachineGunActive)
         {
             if (isGameRunning)
             {
-                aux += Time.deltaTime;
+                elapsed += Time.deltaTime;
             }
             yield return new WaitForEndOfFrame();
         }

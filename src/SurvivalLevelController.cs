@@ -164,8 +164,8 @@ public class SurvivalLevelController : MonoBehaviour
 			PlayerPrefs.DeleteKey(w.ToString());
 		}
 		
-		GameObject[] gos = GameObject.FindGameObjectsWithTag("Player");
-		foreach(GameObject go in gos)
+		GameObject[] terrorists = GameObject.FindGameObjectsWithTag("Player");
+		foreach(GameObject go in terrorists)
 		{
 			TerroristBehavior tb = go.GetComponent<TerroristBehavior>();
 			if(tb != null)
@@ -174,8 +174,8 @@ public class SurvivalLevelController : MonoBehaviour
 			}
 			pool.PoolObject(go);						
 		}
-		GameObject[] gosc = GameObject.FindGameObjectsWithTag("Civilian");
-		foreach(GameObject go in gosc)
+		GameObject[] civilians = GameObject.FindGameObjectsWithTag("Civilian");
+		foreach(GameObject go in civilians)
 		{
 			CivilianBehavior cb = go.GetComponent<CivilianBehavior>();
 			if(cb != null)
@@ -209,12 +209,12 @@ public class SurvivalLevelController : MonoBehaviour
 	}
 	IEnumerator DeactiveMachineGun()
 	{
-		float aux = 0f;
-		while(aux < timeMachineGunActive)
+		float elapsed = 0f;
+		while(elapsed < timeMachineGunActive)
 		{
 			// Time counts only while the game is running.
 			if(isGameRunning)
-				aux += Time.deltaTime;
+				elapsed += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
 		
@@ -231,8 +231,8 @@ public class SurvivalLevelController : MonoBehaviour
 		// duration of 2.5 gives sweeps at 1, 2 and 3 seconds.
 		while(i < duration)
 		{
-			GameObject[] gos = GameObject.FindGameObjectsWithTag("Player");
-			foreach(GameObject go in gos)
+			GameObject[] terrorists = GameObject.FindGameObjectsWithTag("Player");
+			foreach(GameObject go in terrorists)
 			{
 				TerroristBehavior tb = go.GetComponent<TerroristBehavior>();
 				if(tb != null)
@@ -379,8 +379,8 @@ public class SurvivalLevelController : MonoBehaviour
 	public IEnumerator Restart()
 	{
 
-		GameObject[] gos = GameObject.FindGameObjectsWithTag("Player");
-		foreach(GameObject go in gos)
+		GameObject[] terrorists = GameObject.FindGameObjectsWithTag("Player");
+		foreach(GameObject go in terrorists)
 		{
 			TerroristBehavior tb = go.GetComponent<TerroristBehavior>();
 			if(tb != null)
@@ -389,8 +389,8 @@ public class SurvivalLevelController : MonoBehaviour
 			}
 			pool.PoolObject(go);						
 		}
-		GameObject[] gosc = GameObject.FindGameObjectsWithTag("Civilian");
-		foreach(GameObject go in gosc)
+		GameObject[] civilians = GameObject.FindGameObjectsWithTag("Civilian");
+		foreach(GameObject go in civilians)
 		{
 			CivilianBehavior cb = go.GetComponent<CivilianBehavior>();
 			if(cb != null)

@@ -13,7 +13,7 @@ public class SurvivalShoot : MonoBehaviour
     public GameObject weapon;
     public int damage;
     public float secondsActive = 1f;
-    protected Animator w;
+    protected Animator animator;
     protected Vector3 mousePos;
     protected Vector3 nextPosition;
     protected Vector3 position;
@@ -30,7 +30,7 @@ public class SurvivalShoot : MonoBehaviour
         camera = Camera.main;
         tEvent = Singleton<TerroristEvents>.Instance;
         sr = weapon.GetComponent<SpriteRenderer>();
-        w = weapon.GetComponent<Animator>();
+        animator = weapon.GetComponent<Animator>();
         Subscribe();
         // After a won level in either survival scene, the weapon saved under "WeaponCampaign" is
         // shown; everywhere else only WEAPON3 starts active. Every weapon runs this against its
@@ -88,7 +88,7 @@ public class SurvivalShoot : MonoBehaviour
         TerroristEvents.OnWeaponChanged += ChangeWeapon;
         GameEvents.OnGameStart += GameStart;
         GameEvents.OnGameOver += GameOver;
-        GameEvents.OnGameRunning += GameRusemed;
+        GameEvents.OnGameRunning += GameResumed;
         GameEvents.OnGameStopped += GamePaused;
         GameEvents.OnRestart += Restarted;
         InventoryEvents.OnWeaponEquip += WeaponEquiped;
@@ -99,7 +99,7 @@ public class SurvivalShoot : MonoBehaviour
         TerroristEvents.OnWeaponChanged -= ChangeWeapon;
         GameEvents.OnGameStart -= GameStart;
         GameEvents.OnGameOver -= GameOver;
-        GameEvents.OnGameRunning -= GameRusemed;
+        GameEvents.OnGameRunning -= GameResumed;
         GameEvents.OnGameStopped -= GamePaused;
         GameEvents.OnRestart -= Restarted;
         InventoryEvents.OnWeaponEquip -= WeaponEquiped;
@@ -116,7 +116,7 @@ public class SurvivalShoot : MonoBehaviour
         isGameRunning = false;
     }
 
-    void GameRusemed()
+    void GameResumed()
     {
         isGameRunning = true;
     }
@@ -171,7 +171,7 @@ public class SurvivalShoot : MonoBehaviour
         RaycastHit2D hit2D = Physics2D.Raycast(point, Vector2.up, Mathf.Infinity);
         // Normalized time 0 restarts the clip from its first frame, so quick taps replay the
         // strike instead of being dropped.
-        w.Play("Hit", 0, 0f);
+        animator.Play("Hit", 0, 0f);
 
         ShootingExtras();
 
@@ -214,7 +214,7 @@ public class SurvivalShoot : MonoBehaviour
         else
         {
             yield return new WaitForSeconds(secondsActive);
-            w.Play("Idle");
+            animator.Play("Idle");
         }
     }
 
