@@ -12,7 +12,7 @@ public class SurvivalGun : SurvivalShoot {
 	/// damage and coin percentage.
 	/// </summary>
 	void SpawnBullet(){
-		var bullet = pool.GetObjectForType(SelectedAmmo.ToString(),false,string.Empty); 
+		var bullet = pool.GetObjectForType(SelectedAmmo,false,string.Empty); 
 		bullet.transform.position = new Vector3(position.x, -4f, 0f);
 		
 		BulletMovement bm = bullet.GetComponent<BulletMovement>();

@@ -67,7 +67,7 @@ public class SurvivalShoot : MonoBehaviour
     /// </summary>
     void WeaponEquiped(string id)
     {
-        if (id.ToString() == this.id.ToString())
+        if (id == this.id.ToString())
         {
             gameObject.SetActive(true);
             PlayerPrefs.SetString(PlayerPrefsKeys.CURRENT_WEAPON.ToString(), id);
